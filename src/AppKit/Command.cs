@@ -1,0 +1,6 @@
+namespace TELTATRO.AppKit
+{
+	public class Command
+	{
+	}
+}

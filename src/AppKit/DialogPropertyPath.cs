@@ -1,0 +1,9 @@
+namespace TELTATRO.AppKit
+{
+	public class DialogPropertyPath : PropertyPath
+	{
+		public DialogPropertyPath(string path) : base(path)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TELTATRO.AppKit
+{
+	public class ExecContext
+	{
+		public Exception LastException { get; set; }
+	}
+}

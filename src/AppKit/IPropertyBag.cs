@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit
+{
+	public interface IPropertyBag
+	{
+		object this[PropertyPath path] { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.CloudApiKit.Interfaces
+{
+	public interface IMadCloudServiceProvider
+	{
+		IMadCloudProvider MadCloudProvider { get; }
+	}
+}

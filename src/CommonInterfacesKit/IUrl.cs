@@ -1,0 +1,9 @@
+using TELTATRO.CoreKit;
+
+namespace TELTATRO.CommonInterfacesKit
+{
+	public interface IUrl
+	{
+		Url ToUrl();
+	}
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.CoreKit
+{
+	public enum FileTreeOperation
+	{
+		IncludeChildren
+	}
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.CoreKit
+{
+	public enum HiddenAttributeOperation
+	{
+		Leave
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TELTATRO.CoreKit
+{
+	public class Registry : IDisposable
+	{
+		public void Dispose()
+		{
+		}
+	}
+}

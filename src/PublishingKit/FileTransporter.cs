@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace TELTATRO.PublishingKit
+{
+	public class FileTransporter
+	{
+		public void ApplySettings(Dictionary<string, string> settings)
+		{
+		}
+	}
+}

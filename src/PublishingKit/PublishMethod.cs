@@ -1,0 +1,8 @@
+namespace TELTATRO.PublishingKit
+{
+	public enum PublishMethod
+	{
+		FileCopy,
+		HTTPPost
+	}
+}
