@@ -34,7 +34,7 @@ namespace TELTATRO.Tests
 		{
 			SampleProject sample = new SampleProject(true);
 			sample.Run(d => Assert.Equal(new object[] { "Flare Online", "Archive", "Web" }, d.Column("Destination")));
-			new SampleProject(true, false).Run(d => Assert.Equal(new object[] { "Archive", "Web" }, d.Column("Destination")));
+			new SampleProject(true, x => File.WriteAllText(x + "Sample.flprj", "<CatapultProject />")).Run(d => Assert.Equal(new object[] { "Archive", "Web" }, d.Column("Destination")));
 		}
 
 		[Fact]

@@ -13,7 +13,8 @@ namespace TELTATRO.Tests
 	// A copy of the example's sample project, opened and shown as the example does.
 	public class SampleProject
 	{
-		public SampleProject(bool signedIn, bool connected = true)
+		// prepare may change the copy before it is opened.
+		public SampleProject(bool signedIn, Action<string> prepare = null)
 		{
 			Folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + "/";
 			string sample = AppDomain.CurrentDomain.BaseDirectory + "/Sample/";
@@ -22,10 +23,7 @@ namespace TELTATRO.Tests
 				Directory.CreateDirectory(Path.GetDirectoryName(Folder + file.Substring(sample.Length)));
 				File.Copy(file, Folder + file.Substring(sample.Length));
 			}
-			if (!connected)
-			{
-				File.WriteAllText(Folder + "Sample.flprj", "<CatapultProject />");
-			}
+			prepare?.Invoke(Folder);
 			Project = new CatapultProject(ToUrl(Folder + "Sample.flprj"));
 			Target = new CatapultTargetFile(ToUrl(Folder + "Project/Targets/HTML5.fltar"), Project);
 			AppKit.Application.Shared.PrimaryEditor = new HostEditor(signedIn, Project.BaseUrl.AddFolder("Servers").AddFolder("FlareOnline"));
