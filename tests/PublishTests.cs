@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using TELTATRO.CatapultPublishingKit;
 using System.Xml.Linq;
 using Xunit;
 
@@ -75,6 +77,20 @@ namespace TELTATRO.Tests
 				Assert.Equal("Failed", d.Row("Web").Cells["Status"].Value);
 			});
 			Assert.Equal(1, reported);
+		}
+
+		[Fact]
+		public void ViewLastLogShowsEachDestinationsFilesAfterAStart()
+		{
+			SampleProject sample = new SampleProject(false);
+			sample.Run(d => d.StartUpload());
+			using (PublishingLogDialog dialog = new PublishingLogDialog { LogFile = sample.Target.GetCurrentUploadLog(), Publisher = new TELTATRO.CatapultProjectKit.TargetPublisher { Target = sample.Target } })
+			{
+				dialog.Show();
+				Assert.Equal("Publishing Log: HTML5", dialog.Text);
+				Assert.Equal(new[] { "Web Default.htm Uploaded", "Web Topics/Welcome.htm Uploaded", "Search Default.htm Uploaded", "Search Topics/Welcome.htm Uploaded" },
+					((ListView)dialog.Controls[0]).Items.Cast<ListViewItem>().Select(x => string.Join(" ", x.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(y => y.Text))));
+			}
 		}
 	}
 }
