@@ -18,8 +18,8 @@ namespace TELTATRO.Tests
 				d.Row("Archive").Cells["Publish"].Value = true;
 				d.StartUpload();
 				Assert.Equal(new object[] { "Done", "Done" }, d.Column("Status"));
-				Assert.Equal("Close", d.Button("mCancel").Text);
-				Assert.True(d.Button("mViewLog").Enabled);
+				Assert.Equal("Close", d.Controls["mCancel"].Text);
+				Assert.True(d.Controls["mViewLog"].Enabled);
 			});
 			Assert.Equal(1, asked);
 			foreach (string folder in new[] { "Published/Web/", "Published/Archive/", "Servers/Elasticsearch/" })

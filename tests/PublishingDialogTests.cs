@@ -43,21 +43,21 @@ namespace TELTATRO.Tests
 			SampleProject sample = new SampleProject(false);
 			sample.Run(d =>
 			{
-				d.Row("Archive").Cells["Publish"].Value = true;
+				d.Click("Archive", "Publish");
 				d.Row("Web").Cells["SearchDestination"].Value = "Other";
 				Assert.Equal(new[] { "Archive", "Web" }, Chosen(sample).Select(x => x.Destination));
 				Assert.Equal("Other", Chosen(sample)[1].SearchDestination);
 
-				d.Row("Web").Cells["UploadLog"].Value = false;
+				d.Click("Web", "UploadLog");
 				Assert.Equal(false, d.Row("Web").Cells["ChangedOnly"].Value);
 				Assert.True(d.Row("Web").Cells["ChangedOnly"].ReadOnly && d.Row("Web").Cells["RemoveStale"].ReadOnly);
 
-				Assert.True(d.Button("mOK").Enabled);
+				Assert.True(d.Controls["mOK"].Enabled);
 				d.Row("Archive").Cells["Publish"].Value = false;
 				d.Row("Web").Cells["Publish"].Value = false;
-				Assert.False(d.Button("mOK").Enabled);
+				Assert.False(d.Controls["mOK"].Enabled);
 				Assert.Empty(Chosen(sample));
-				Assert.False(d.Button("mViewLog").Enabled);
+				Assert.False(d.Controls["mViewLog"].Enabled);
 			});
 		}
 
@@ -70,10 +70,10 @@ namespace TELTATRO.Tests
 			sample.Run(d =>
 			{
 				d.Grid.CurrentCell = d.Grid.Rows[0].Cells[0];
-				Assert.False(d.Button("mEdit").Enabled);
+				Assert.False(d.Controls["mEdit"].Enabled);
 				d.Grid.CurrentCell = d.Row("Web").Cells[0];
-				Assert.True(d.Button("mEdit").Enabled);
-				((Button)d.Button("mEdit")).PerformClick();
+				Assert.True(d.Controls["mEdit"].Enabled);
+				((Button)d.Controls["mEdit"]).PerformClick();
 				Assert.Equal(DialogResult.Cancel, d.DialogResult);
 			});
 			Assert.Equal(sample.Folder + "Project/Destinations/Web.fldes", output.ToString().Trim());

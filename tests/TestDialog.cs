@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using TELTATRO.CatapultPublishingKit;
 
@@ -12,11 +13,6 @@ namespace TELTATRO.Tests
 			get { return (DataGridView)Controls["mDestinations"]; }
 		}
 
-		public Control Button(string name)
-		{
-			return Controls[name];
-		}
-
 		public object[] Column(string name)
 		{
 			return Grid.Rows.Cast<DataGridViewRow>().Select(x => x.Cells[name].Value).ToArray();
@@ -25,6 +21,16 @@ namespace TELTATRO.Tests
 		public DataGridViewRow Row(string destination)
 		{
 			return Grid.Rows.Cast<DataGridViewRow>().First(x => (string)x.Cells["Destination"].Value == destination);
+		}
+
+		// Clicks a check box as the user does.
+		public void Click(string destination, string column)
+		{
+			DataGridViewCheckBoxCell cell = (DataGridViewCheckBoxCell)Row(destination).Cells[column];
+			Grid.CurrentCell = cell;
+			Grid.BeginEdit(false);
+			cell.EditingCellFormattedValue = !(bool)cell.EditingCellFormattedValue;
+			typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] { new DataGridViewCellEventArgs(cell.ColumnIndex, cell.RowIndex) });
 		}
 
 		public new bool UploadTo(int row)

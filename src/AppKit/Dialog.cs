@@ -200,7 +200,7 @@ namespace TELTATRO.AppKit
 				}
 				else if (grid != null)
 				{
-					grid.CurrentCellDirtyStateChanged += (sender, e) =>
+					grid.CellContentClick += (sender, e) =>
 					{
 						if (grid.CurrentCell is DataGridViewCheckBoxCell)
 						{

@@ -90,7 +90,7 @@ namespace TELTATRO.CatapultProjectKit
 
 		public bool AnonymousLogin
 		{
-			get { return GetSetting("AnonymousLogin") != "false"; }
+			get { return GetSetting("AnonymousLogin") == "true"; }
 		}
 
 		public bool BasicLogin
