@@ -6,8 +6,6 @@ using TELTATRO.CatapultProjectKit;
 using TELTATRO.CoreKit;
 using TELTATRO.Stubs;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace TELTATRO.Tests
 {
 	// A copy of the example's sample project, opened and shown as the example does.

@@ -50,7 +50,7 @@ namespace TELTATRO.PublishingKit
 			Url folder = publishType == "elasticsearch" ? Url : new Url(Directory ?? "", UrlParseOptions.TreatAsFileSystemPathRelative, UriKind.RelativeOrAbsolute);
 			if (publishType == "central")
 			{
-				folder = ((IMadCloudServiceProvider)AppKit.Application.Shared.PrimaryEditor.MainRootEditor).MadCloudProvider.HostPath;
+				folder = ((IMadCloudServiceProvider)Application.Shared.PrimaryEditor.MainRootEditor).MadCloudProvider.HostPath;
 			}
 			FileTransporter = new FileTransporter(Target.Project.ResolveUrl(folder));
 		}
