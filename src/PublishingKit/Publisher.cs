@@ -67,9 +67,9 @@ namespace TELTATRO.PublishingKit
 			string logPath = FileTransporter.GetPath(DestinationLogName);
 			Dictionary<string, string> log = File.Exists(logPath) ? File.ReadAllLines(logPath).Select(x => x.Split('\t')).ToDictionary(x => x[0], x => x[1]) : new Dictionary<string, string>();
 			Dictionary<string, string> stamps = new Dictionary<string, string>();
-			foreach (Url file in Files.Where(x => x.ToString().StartsWith(source)))
+			foreach (Url file in Files.Where(x => x.ToString().StartsWith(SourceFolder.ToString())))
 			{
-				string name = file.ToString().Substring(source.Length).TrimStart('/');
+				string name = file.ToString().Substring(SourceFolder.ToString().Length).TrimStart('/');
 				if (!onFile(name))
 				{
 					return;
