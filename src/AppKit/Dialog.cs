@@ -52,14 +52,14 @@ namespace TELTATRO.AppKit
 
 		public object GetControl(Control c)
 		{
-			return GetControl1(c);
+			return GetControlCore(c);
 		}
 
 		public void SetControl(Control c, object val)
 		{
 			bool settingControl = mSettingControl;
 			mSettingControl = true;
-			SetControl1(c, val);
+			SetControlCore(c, val);
 			mSettingControl = settingControl;
 		}
 
@@ -67,12 +67,12 @@ namespace TELTATRO.AppKit
 		{
 		}
 
-		public virtual object GetControl1(Control c)
+		public virtual object GetControlCore(Control c)
 		{
 			return null;
 		}
 
-		public virtual void SetControl1(Control c, object val)
+		public virtual void SetControlCore(Control c, object val)
 		{
 		}
 

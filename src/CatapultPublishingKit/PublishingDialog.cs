@@ -126,7 +126,7 @@ namespace TELTATRO.CatapultPublishingKit
 			SetControl((Control)mDestinations, destinations);
 		}
 
-		public override object GetControl1(Control c)
+		public override object GetControlCore(Control c)
 		{
 			if (c == mDestinations)
 			{
@@ -150,10 +150,10 @@ namespace TELTATRO.CatapultPublishingKit
 				}
 				return destinationList;
 			}
-			return base.GetControl1(c);
+			return base.GetControlCore(c);
 		}
 
-		public override void SetControl1(Control c, object val)
+		public override void SetControlCore(Control c, object val)
 		{
 			if (c == mDestinations)
 			{
@@ -184,7 +184,7 @@ namespace TELTATRO.CatapultPublishingKit
 				}
 				return;
 			}
-			base.SetControl1(c, val);
+			base.SetControlCore(c, val);
 		}
 
 		protected void Reload()
