@@ -38,7 +38,7 @@ namespace TELTATRO.CatapultPublishingKit
 		{
 			InitializeComponent();
 
-			SetControlProperty((Control)mDestinations,"valueColumn","Url");
+			SetControlProperty(mDestinations,"valueColumn","Url");
 
 			HelpSystemCSHID = "Publish_Target_Dialog";
 		}
@@ -60,7 +60,7 @@ namespace TELTATRO.CatapultPublishingKit
 		{
 			// fill the list of destination 
 			CatapultProject project = mPublisher.Project;
-			ClearList((Control)mDestinations);
+			ClearList(mDestinations);
 			UrlList destinationFiles = project.CollectNonSearchDestinations();
 
 			DataGridViewRow defaultFlareTargetToShow = null;
@@ -96,7 +96,7 @@ namespace TELTATRO.CatapultPublishingKit
 				Url resourcesFolder = new Url("applanguage:", UrlParseOptions.TreatAsFileSystemPathRelative, UriKind.RelativeOrAbsolute);
 				fileUrl.MakeRootFrom(destination.IsResource ? resourcesFolder.AddFolder("Destinations") : project.DestinationFolder);
 				var dest = fileUrl.RemoveExtension().ToString().Substring(1);
-				var row = AddRow((Control)mDestinations,
+				var row = AddRow(mDestinations,
 					dest,
 					string.Empty,
 					false,
@@ -119,11 +119,11 @@ namespace TELTATRO.CatapultPublishingKit
 				mDestinations.Rows.Insert(0, defaultFlareTargetToShow);
 			}
 
-			UpdateColumns((Control)mDestinations);
+			UpdateColumns(mDestinations);
 
 			DialogPropertyPath propertyPath = new DialogPropertyPath("attribute_Destinations");
 			object destinations = RootDialog.PropertyBag[propertyPath];
-			SetControl((Control)mDestinations, destinations);
+			SetControl(mDestinations, destinations);
 		}
 
 		public override object GetControlCore(Control c)
@@ -140,11 +140,11 @@ namespace TELTATRO.CatapultPublishingKit
 					if (publish)
                     {
 						var resourcesFolder = new Url("applanguage:", UrlParseOptions.TreatAsFileSystemPathRelative, UriKind.RelativeOrAbsolute);
-						IUrl target = isResource ? resourcesFolder : ((CatapultFile)Publisher.Target).Project.BaseUrl;
-						IUrl destinationFolder = isResource ?  resourcesFolder.AddFolder("Destinations") : ((CatapultFile)Publisher.Target).Project.DestinationFolder;
+						IUrl target = isResource ? resourcesFolder : Publisher.Target.Project.BaseUrl;
+						IUrl destinationFolder = isResource ?  resourcesFolder.AddFolder("Destinations") : Publisher.Target.Project.DestinationFolder;
 						Url destinationPath = new Url(destinationFolder, destination, CatapultDestinationFile.Extension);
-						Url searchDestinationPath = new Url(((CatapultFile)Publisher.Target).Project.DestinationFolder, searchDestination, CatapultDestinationFile.Extension);
-						TargetDestination dest = new TargetDestination(target, destinationFolder, destinationPath, publish, searchDestinationPath, ((CatapultFile)Publisher.Target).Project.DestinationFolder, isResource, null);
+						Url searchDestinationPath = new Url(Publisher.Target.Project.DestinationFolder, searchDestination, CatapultDestinationFile.Extension);
+						TargetDestination dest = new TargetDestination(target, destinationFolder, destinationPath, publish, searchDestinationPath, Publisher.Target.Project.DestinationFolder, isResource, null);
 						destinationList.AddUnique(dest);
 					}
 				}
@@ -174,11 +174,11 @@ namespace TELTATRO.CatapultPublishingKit
                         if (CatapultDestinationFile.IsFlareOnlineDestination(currDestination) && (bool)row.Cells["IsResource"].Value)
                         {
                             ((DataGridViewDisableCheckBoxCell)(row.Cells["UploadLog"])).Enabled = false;
-                            ((DataGridViewDisableCheckBoxCell)(row.Cells["UploadLog"])).ReadOnly = true;
+                            row.Cells["UploadLog"].ReadOnly = true;
                             ((DataGridViewDisableCheckBoxCell)(row.Cells["ChangedOnly"])).Enabled = false;
-                            ((DataGridViewDisableCheckBoxCell)(row.Cells["ChangedOnly"])).ReadOnly = true;
+                            row.Cells["ChangedOnly"].ReadOnly = true;
                             ((DataGridViewDisableCheckBoxCell)(row.Cells["RemoveStale"])).Enabled = false;
-                            ((DataGridViewDisableCheckBoxCell)(row.Cells["RemoveStale"])).ReadOnly = true;
+                            row.Cells["RemoveStale"].ReadOnly = true;
                         }
                     }
 				}
@@ -193,10 +193,10 @@ namespace TELTATRO.CatapultPublishingKit
 			CommandRouter.EndEditing();
 			mDestinations.CommitEdit(DataGridViewDataErrorContexts.Commit);
 
-			object destinations = GetControl((Control)mDestinations);
+			object destinations = GetControl(mDestinations);
 			LoadDestinations();
 
-			SetControl((Control)mDestinations, destinations);
+			SetControl(mDestinations, destinations);
 		}
 
 		protected void StartUpload()
@@ -213,7 +213,7 @@ namespace TELTATRO.CatapultPublishingKit
 			var alreadyUploadedDestinations = new TargetDestinationList();
 			foreach (DataGridViewRow row in mDestinations.Rows)
 			{
-				if (GetCheckedAt((Control)mDestinations, row.Index))
+				if (GetCheckedAt(mDestinations, row.Index))
 				{
 					if (!UploadTo(row.Index))
 					{
@@ -223,11 +223,11 @@ namespace TELTATRO.CatapultPublishingKit
 
 					bool publish = (bool)row.Cells["Publish"].Value;
 					string searchDestination = row.Cells["SearchDestination"].Value as string;
-					Url searchDestinationFile = new Url(((CatapultFile)target).Project.DestinationFolder, searchDestination, CatapultDestinationFile.Extension);
+					Url searchDestinationFile = new Url(target.Project.DestinationFolder, searchDestination, CatapultDestinationFile.Extension);
 					foreach (var language in target.TargetLanguages)
 					{
 						var languageInDestined = target.TranslateOutput ? language : null;
-						TargetDestination targetDestination = new TargetDestination(((CatapultFile)target).Project.BaseUrl, ((CatapultFile)target).Project.DestinationFolder, searchDestinationFile, publish, null, null, false, languageInDestined);
+						TargetDestination targetDestination = new TargetDestination(target.Project.BaseUrl, target.Project.DestinationFolder, searchDestinationFile, publish, null, null, false, languageInDestined);
 						if (!string.IsNullOrEmpty(searchDestination) && !alreadyUploadedDestinations.ContainsDestination(targetDestination))
 						{
 							// If the search destination is not generated per-languages, the SearchDestination generated for the first language will be reused
@@ -277,7 +277,7 @@ namespace TELTATRO.CatapultPublishingKit
 					"Failed");
 				UA.Format(LocalizedStrings.Get(16,
 					"Failed to load destination file: [{0}]\n\n"),
-					((Controller)Publisher.Project).LastExceptionString);
+					Publisher.Project.LastExceptionString);
 				UA.ReportException();
 				return false;
 			}
@@ -305,7 +305,7 @@ namespace TELTATRO.CatapultPublishingKit
 			publisher.ConnectionMode = destFile.ConnectionMode;
 			publisher.Url = destFile.Url;
 			publisher.SearchDestinationFileName = searchDestinationData?.NameWithoutExtension;
-			publisher.SearchDestinationUrl = searchDestinationData != null ? ((CatapultFile)Publisher.Target).Project.TryLoadDestination(searchDestinationData)?.Url : null;
+			publisher.SearchDestinationUrl = searchDestinationData != null ? Publisher.Target.Project.TryLoadDestination(searchDestinationData)?.Url : null;
 			publisher.InitializeFileTransporter(destFile.PublishType, false);
 			Dictionary<string, string> settings = destFile.GetSettings();
 			publisher.FileTransporter.ApplySettings(settings);
@@ -361,7 +361,7 @@ namespace TELTATRO.CatapultPublishingKit
 					"Failed");
 				UA.Format(LocalizedStrings.Get(37,
 					"Failed to load destination file: [{0}]\n\n"),
-					((Controller)Publisher.Project).LastExceptionString);
+					Publisher.Project.LastExceptionString);
 				UA.ReportException();
 				return false;
 			}
@@ -430,7 +430,7 @@ namespace TELTATRO.CatapultPublishingKit
 		protected override void OnDialogInit(EventArgs e)
 		{
 			base.OnDialogInit(e);
-			SetControlDelimiter((Control)mDestinations, "|");
+			SetControlDelimiter(mDestinations, "|");
 			if (!HasInit)
 			{
 				DataGridViewTextBoxColumn destination = new DataGridViewTextBoxColumn();
