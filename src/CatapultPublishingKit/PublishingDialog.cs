@@ -83,8 +83,7 @@ namespace TELTATRO.CatapultPublishingKit
 				if (isResource)
 				{
 					var sdProvider = TELTATRO.AppKit.Application.Shared.PrimaryEditor.MainRootEditor as IMadCloudServiceProvider;
-					var project2 = Publisher.Project;
-					if (project2 == null || !project2.ContentCentralId.HasValue)
+					if (project == null || !project.ContentCentralId.HasValue)
 						continue;				// When not connected, don't show Flare Online destinations				
 					if (sdProvider?.MadCloudProvider == null || sdProvider.MadCloudProvider.IsLoggedIn == false)
 						continue;
@@ -226,19 +225,19 @@ namespace TELTATRO.CatapultPublishingKit
 					Url searchDestinationFile = new Url(target.Project.DestinationFolder, searchDestination, CatapultDestinationFile.Extension);
 					foreach (var language in target.TargetLanguages)
 					{
-						var languageInDestined = target.TranslateOutput ? language : null;
-						TargetDestination targetDestination = new TargetDestination(target.Project.BaseUrl, target.Project.DestinationFolder, searchDestinationFile, publish, null, null, false, languageInDestined);
+						var destinationLanguage = target.TranslateOutput ? language : null;
+						TargetDestination targetDestination = new TargetDestination(target.Project.BaseUrl, target.Project.DestinationFolder, searchDestinationFile, publish, null, null, false, destinationLanguage);
 						if (!string.IsNullOrEmpty(searchDestination) && !alreadyUploadedDestinations.ContainsDestination(targetDestination))
 						{
 							// If the search destination is not generated per-languages, the SearchDestination generated for the first language will be reused
-							if (languageInDestined != null)
+							if (destinationLanguage != null)
 							{
-								target.LanguageOverride = languageInDestined;
+								target.LanguageOverride = destinationLanguage;
 							}
 
 							bool searchUploadResult = UploadToSearchDestination(row, targetDestination);
 
-							if (languageInDestined != null)
+							if (destinationLanguage != null)
 							{
 								target.LanguageOverride = null;
 							}
@@ -343,8 +342,7 @@ namespace TELTATRO.CatapultPublishingKit
 				}
 			}
 
-			string destination2 = (string)row.Cells["Destination"].Value;
-			mLogFile.SetFiles(destination2, publisher.RemovedFiles, publisher.UploadResults);
+			mLogFile.SetFiles((string)row.Cells["Destination"].Value, publisher.RemovedFiles, publisher.UploadResults);
 			mLogFile.Save();
 			Publisher.Project.OnPublishComplete(EventArgs.Empty);
 
@@ -410,8 +408,7 @@ namespace TELTATRO.CatapultPublishingKit
 				}
 			}
 
-			string destination2 = (string)row.Cells["SearchDestination"].Value;
-			mLogFile.SetFiles(destination2, publisher.RemovedFiles, publisher.UploadResults);
+			mLogFile.SetFiles((string)row.Cells["SearchDestination"].Value, publisher.RemovedFiles, publisher.UploadResults);
 			mLogFile.Save();
 			Publisher.Project.OnPublishComplete(EventArgs.Empty);
 
@@ -441,13 +438,13 @@ namespace TELTATRO.CatapultPublishingKit
 				destination.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
 				destination.ReadOnly = true;
 				mDestinations.Columns.Add(destination);
-				DataGridViewTextBoxColumn mStatus = new DataGridViewTextBoxColumn();
-				mStatus.Name = "Status";
-				mStatus.HeaderText = LocalizedStrings.Get(22, "Status");
-				mStatus.MinimumWidth = DpiScaleHelper.GetScaledIntX(50);
-				mStatus.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-				mStatus.ReadOnly = true;
-				mDestinations.Columns.Add(mStatus);
+				DataGridViewTextBoxColumn status = new DataGridViewTextBoxColumn();
+				status.Name = "Status";
+				status.HeaderText = LocalizedStrings.Get(22, "Status");
+				status.MinimumWidth = DpiScaleHelper.GetScaledIntX(50);
+				status.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+				status.ReadOnly = true;
+				mDestinations.Columns.Add(status);
 				DataGridViewCheckBoxColumn publish = new DataGridViewCheckBoxColumn();
 				publish.Name = "Publish";
 				publish.HeaderText = LocalizedStrings.Get(23, "Publish");
@@ -456,14 +453,14 @@ namespace TELTATRO.CatapultPublishingKit
 				publish.DefaultCellStyle = DataGridViewHelper.CreateInfoTextCellStyle();
 				publish.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 				mDestinations.Columns.Add(publish);
-				DataGridViewDisableCheckBoxColumn mUploadLog = new DataGridViewDisableCheckBoxColumn();
-				mUploadLog.Name = "UploadLog";
-				mUploadLog.HeaderText = LocalizedStrings.Get(19, "Upload Log");
-				mUploadLog.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
-				mUploadLog.Resizable = DataGridViewTriState.False;
-				mUploadLog.DefaultCellStyle = DataGridViewHelper.CreateInfoTextCellStyle();
-				mUploadLog.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-				mDestinations.Columns.Add(mUploadLog);
+				DataGridViewDisableCheckBoxColumn uploadLog = new DataGridViewDisableCheckBoxColumn();
+				uploadLog.Name = "UploadLog";
+				uploadLog.HeaderText = LocalizedStrings.Get(19, "Upload Log");
+				uploadLog.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+				uploadLog.Resizable = DataGridViewTriState.False;
+				uploadLog.DefaultCellStyle = DataGridViewHelper.CreateInfoTextCellStyle();
+				uploadLog.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+				mDestinations.Columns.Add(uploadLog);
 				DataGridViewDisableCheckBoxColumn changedOnly = new DataGridViewDisableCheckBoxColumn();
 				changedOnly.Name = "ChangedOnly";
 				changedOnly.HeaderText = LocalizedStrings.Get(29, "Upload Changes Only");
